@@ -17,7 +17,7 @@ namespace OpenSTAGELauncher
             cmdps.FileName = setupFile;
             // The setup.exe receives /s, and /v passes the rest on to msiexec, giving a basic-UI
             // install that never restarts.
-            cmdps.Arguments = (@"/s /v"" /qb /norestart");
+            cmdps.Arguments = (@"/s /v"" /qb /norestart""");
             p.StartInfo = cmdps;
 
             p.Start();

@@ -9,7 +9,7 @@ namespace OpenSTAGELauncher.Tests
 		[Fact]
 		public void LicenseAgreeFormShowsTheFileAndAgreeGivesOK()
 		{
-			string file = Path.Combine(Application.StartupPath, "settings", "res", "iwbLicense.txt");
+			string file = Launcher.Res("iwbLicense.txt");
 			string shown = null;
 			foreach (string button in new[] { "btnAgree", "btnDisagree", null })
 			{
@@ -37,7 +37,7 @@ namespace OpenSTAGELauncher.Tests
 		[Fact]
 		public void FormEXRelabelsItsControlsFromItsDlgFile()
 		{
-			string dlgFile = Path.Combine(Application.StartupPath, "settings", "res", "RelabelTestForm.dlg");
+			string dlgFile = Launcher.Res("RelabelTestForm.dlg");
 			File.WriteAllText(dlgFile, "[form]\ntitle=Relabelled\n[label]\nlabelName=Name\n[button]\nbtnKeep=\n[groupbox]\ngroupOuter=Outer\ngroupInner=Inner\n[checkbox]\ncheckInner=Checked\n");
 			FormEX form = new FormEX();
 			form.Name = "RelabelTestForm";

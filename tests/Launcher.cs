@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -86,6 +87,14 @@ namespace OpenSTAGELauncher.Tests
 				throw new Exception("in MainForm", failure);
 			}
 			return messages;
+		}
+
+		/// <summary>
+		/// The path of a file in the launcher's settings\res folder.
+		/// </summary>
+		internal static string Res(string name)
+		{
+			return Path.Combine(Application.StartupPath, "settings", "res", name);
 		}
 
 		internal static bool IsInstalled(string code)

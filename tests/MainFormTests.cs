@@ -7,11 +7,6 @@ namespace OpenSTAGELauncher.Tests
 {
 	public class MainFormTests
 	{
-		private static string Res(string name)
-		{
-			return Path.Combine(Application.StartupPath, "settings", "res", name);
-		}
-
 		/// <summary>
 		/// Passes when the button's enabled state and its image (by the colour of the placeholder
 		/// that the image key names) are the expected ones.
@@ -20,7 +15,7 @@ namespace OpenSTAGELauncher.Tests
 		{
 			Button button = (Button)form.Controls[buttonName];
 			Assert.True(enabled == button.Enabled, buttonName + " enabled should be " + enabled);
-			using (Bitmap expected = new Bitmap(Res(TextHelper.GetText("IMAGE", imageKey))))
+			using (Bitmap expected = new Bitmap(Launcher.Res(TextHelper.GetText("IMAGE", imageKey))))
 			{
 				Assert.True(expected.GetPixel(0, 0) == ((Bitmap)button.Image).GetPixel(0, 0), buttonName + " should show " + imageKey);
 			}
@@ -33,10 +28,10 @@ namespace OpenSTAGELauncher.Tests
 			{
 				foreach (string key in new[] { "iwbLogo", "companyLogo", "dspdInst", "dspdUninst", "_dspdUninst", "iwbInst", "_iwbInst", "iwbUninst", "_iwbUninst", "dppInst", "dppUninst" })
 				{
-					Assert.True(File.Exists(Res(TextHelper.GetText("IMAGE", key))), key);
+					Assert.True(File.Exists(Launcher.Res(TextHelper.GetText("IMAGE", key))), key);
 				}
-				Assert.True(File.Exists(Res(TextHelper.GetText("LICENSE", "iwbLicense"))));
-				Assert.True(File.Exists(Res(TextHelper.GetText("LICENSE", "dppLicense"))));
+				Assert.True(File.Exists(Launcher.Res(TextHelper.GetText("LICENSE", "iwbLicense"))));
+				Assert.True(File.Exists(Launcher.Res(TextHelper.GetText("LICENSE", "dppLicense"))));
 				foreach (string key in new[] { "APPLICATION.btnManual", "INFORMATION.setup", "INFORMATION.restart", "INFORMATION.restartmsg" })
 				{
 					Assert.False(string.IsNullOrEmpty(TextHelper.GetText(key.Split('.')[0], key.Split('.')[1])), key);

@@ -314,7 +314,7 @@ namespace OpenSTAGELauncher
 			// 呼び出しプロセスがウィンドウを設定できるように指定された
 			// ウィンドウプロセスがフォアグラウンドウィンドウを設定できるように
 			// (SetForegroundWindow()ですでに行っているが念のため）
-			MainForm.User32.AllowSetForegroundWindow(MyThreadId);
+			MainForm.User32.AllowSetForegroundWindow(System.Diagnostics.Process.GetCurrentProcess().Id);
 
 			// ウィンドウを最前面に表示しアクティブウィンドウにする
 			MainForm.User32.SetForegroundWindow(Handle);
@@ -553,15 +553,15 @@ namespace OpenSTAGELauncher
 					{
 						return uninstallString;
 					}
-					uninstallString = (string)regkey.GetValue(value);
+					uninstallString = (string)regkey.GetValue(value, "");
 				}
 			}
 			catch
 			{
 			}
 
-			// Returns an empty string when the key is absent or reading throws. Callers treat an
-			// empty string as "not installed".
+			// Returns an empty string when the key or value is absent or reading throws. Callers
+			// treat an empty string as "not installed".
 			return uninstallString;
 		}
 
@@ -608,10 +608,11 @@ namespace OpenSTAGELauncher
 			path = Path.Combine(Application.StartupPath, "settings\\res");
 			path = Path.Combine(path, licenseFile);
 
-			LicenseAgreeForm dlg;
-			dlg = new LicenseAgreeForm();
-			dlg.LicenseFile = path;
-			return dlg.ShowDialog();
+			using (LicenseAgreeForm dlg = new LicenseAgreeForm())
+			{
+				dlg.LicenseFile = path;
+				return dlg.ShowDialog();
+			}
 		}
 		#endregion
 
@@ -747,9 +748,18 @@ namespace OpenSTAGELauncher
 		private void bgInstallWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			this.pictureLoading.Visible = false;
-			// Set after every finished job, whichever one it was. It is never cleared, so the
-			// restart warning stays until exit.
-			this.restart = true;
+			if (e.Error != null)
+			{
+				MessageBox.Show(e.Error.Message,
+					TextHelper.GetText(Program.SECTIONS[0], "msgtitle"),
+					MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			else
+			{
+				// Set after every job that ran without error, whichever one it was. It is never
+				// cleared, so the restart warning stays until exit.
+				this.restart = true;
+			}
 			this.refleshButton();
 		}
 

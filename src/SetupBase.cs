@@ -22,6 +22,7 @@ namespace OpenSTAGELauncher
 
             p.Start();
             p.WaitForExit();
+            p.Dispose();
         }
 
         protected static void UninstallBase(string uninstallGUID)
@@ -36,6 +37,7 @@ namespace OpenSTAGELauncher
             p.StartInfo = cmdps;
             p.Start();
             p.WaitForExit();
+            p.Dispose();
         }
 
         /// <summary>
@@ -51,6 +53,7 @@ namespace OpenSTAGELauncher
 
             p.Start();
             p.WaitForExit();
+            p.Dispose();
         }
     }
 }

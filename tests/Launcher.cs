@@ -101,8 +101,16 @@ namespace OpenSTAGELauncher.Tests
 		{
 			using (RegistryKey key = Registry.LocalMachine.OpenSubKey(UNINSTALL_KEY + code))
 			{
-				return key != null;
+				return key != null && key.GetValue("UninstallString") != null;
 			}
+		}
+
+		/// <summary>
+		/// Leaves an Uninstall key for code that holds no UninstallString.
+		/// </summary>
+		internal static void AddKeyWithoutUninstallString(string code)
+		{
+			Registry.LocalMachine.CreateSubKey(UNINSTALL_KEY + code).Dispose();
 		}
 
 		/// <summary>

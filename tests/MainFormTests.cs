@@ -130,6 +130,8 @@ namespace OpenSTAGELauncher.Tests
 		{
 			Launcher.Run(form =>
 			{
+				// A key with no UninstallString counts as not installed, so the press installs.
+				Launcher.AddKeyWithoutUninstallString(Launcher.Driver);
 				Launcher.AnswerLicense("btnAgree");
 				Launcher.Press(form, "btnDriver");
 				Assert.EndsWith("dppLicense.txt", Launcher.LicenseShown);

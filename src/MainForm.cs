@@ -364,14 +364,14 @@ namespace OpenSTAGELauncher
 			btnOpenSTAGE.Text = "";
 			btnDriver.Text = "";
 
-			this.Text = TextHelper.GetText(Program.SECTIONS[0], "msgtitle");
+			this.Text = TextHelper.GetText(Program.SECTIONS[(int)Program.SECTIONINDEX.APPLICATION], "msgtitle");
 
-			pictureLogo.Image = this.GetImage(TextHelper.GetText(Program.FNAMELIST_SEC[2], "iwbLogo"));
-			pictureManufacture.Image = this.GetImage(TextHelper.GetText(Program.FNAMELIST_SEC[2], "companyLogo"));
+			pictureLogo.Image = this.GetImage(TextHelper.GetText(Program.FNAMELIST_SEC[(int)Program.FNAMELIST_SECINDEX.IMAGE], "iwbLogo"));
+			pictureManufacture.Image = this.GetImage(TextHelper.GetText(Program.FNAMELIST_SEC[(int)Program.FNAMELIST_SECINDEX.IMAGE], "companyLogo"));
 
-			btnExit.Text = TextHelper.GetText(Program.SECTIONS[0], "btnExit");
+			btnExit.Text = TextHelper.GetText(Program.SECTIONS[(int)Program.SECTIONINDEX.APPLICATION], "btnExit");
 
-			btnManual.Text = TextHelper.GetText(Program.SECTIONS[0], "btnManual");
+			btnManual.Text = TextHelper.GetText(Program.SECTIONS[(int)Program.SECTIONINDEX.APPLICATION], "btnManual");
 
 			refleshButton();
 
@@ -391,7 +391,7 @@ namespace OpenSTAGELauncher
 			// The visible loading picture doubles as the busy flag. FormClosing refuses to close
 			// while it is shown, and RunWorkerCompleted hides it.
 			pictureLoading.Visible = true;
-			labelAlart.Text = TextHelper.GetText(Program.SECTIONS[1], "setup");
+			labelAlart.Text = TextHelper.GetText(Program.SECTIONS[(int)Program.SECTIONINDEX.INFORMATION], "setup");
 		}
 		/// <summary>
 		/// インストールの状態に対応したボタンイメージを
@@ -414,7 +414,7 @@ namespace OpenSTAGELauncher
 				{
 					btnDSPD.Image.Dispose();
 				}
-				btnDSPD.Image = GetImage(TextHelper.GetText(Program.FNAMELIST_SEC[2], "dspdInst"));
+				btnDSPD.Image = GetImage(TextHelper.GetText(Program.FNAMELIST_SEC[(int)Program.FNAMELIST_SECINDEX.IMAGE], "dspdInst"));
 				btnDSPD.Enabled = true;
 				btnOpenSTAGE.Enabled = false;
 			}
@@ -424,7 +424,7 @@ namespace OpenSTAGELauncher
 				{
 					btnDSPD.Image.Dispose();
 				}
-				btnDSPD.Image = GetImage(TextHelper.GetText(Program.FNAMELIST_SEC[2], "dspdUninst"));
+				btnDSPD.Image = GetImage(TextHelper.GetText(Program.FNAMELIST_SEC[(int)Program.FNAMELIST_SECINDEX.IMAGE], "dspdUninst"));
 				btnOpenSTAGE.Enabled = true;
 				uninstallDSPD = true;
 			}
@@ -440,12 +440,12 @@ namespace OpenSTAGELauncher
 				if (btnOpenSTAGE.Enabled)
 				{
 					btnOpenSTAGE.Image = GetImage(
-						TextHelper.GetText(Program.FNAMELIST_SEC[2], "iwbInst"));
+						TextHelper.GetText(Program.FNAMELIST_SEC[(int)Program.FNAMELIST_SECINDEX.IMAGE], "iwbInst"));
 				}
 				else
 				{
 					btnOpenSTAGE.Image = GetImage(
-						TextHelper.GetText(Program.FNAMELIST_SEC[2], "_iwbInst"));
+						TextHelper.GetText(Program.FNAMELIST_SEC[(int)Program.FNAMELIST_SECINDEX.IMAGE], "_iwbInst"));
 				}
 				btnDSPD.Enabled = true;
 			}
@@ -456,7 +456,7 @@ namespace OpenSTAGELauncher
 					btnOpenSTAGE.Image.Dispose();
 				}
 				btnOpenSTAGE.Image = GetImage(
-					TextHelper.GetText(Program.FNAMELIST_SEC[2], "iwbUninst"));
+					TextHelper.GetText(Program.FNAMELIST_SEC[(int)Program.FNAMELIST_SECINDEX.IMAGE], "iwbUninst"));
 
 				if (uninstallDSPD)
 				{
@@ -466,7 +466,7 @@ namespace OpenSTAGELauncher
 						btnDSPD.Image.Dispose();
 					}
 					btnDSPD.Image = GetImage(
-						TextHelper.GetText(Program.FNAMELIST_SEC[2], "_dspdUninst"));
+						TextHelper.GetText(Program.FNAMELIST_SEC[(int)Program.FNAMELIST_SECINDEX.IMAGE], "_dspdUninst"));
 				}
 				else
 				{
@@ -476,7 +476,7 @@ namespace OpenSTAGELauncher
 						btnOpenSTAGE.Image.Dispose();
 					}
 					btnOpenSTAGE.Image = GetImage(
-						TextHelper.GetText(Program.FNAMELIST_SEC[2], "_iwbUninst"));
+						TextHelper.GetText(Program.FNAMELIST_SEC[(int)Program.FNAMELIST_SECINDEX.IMAGE], "_iwbUninst"));
 					btnOpenSTAGE.Enabled = false;
 				}
 
@@ -489,7 +489,7 @@ namespace OpenSTAGELauncher
 					btnDriver.Image.Dispose();
 				}
 				btnDriver.Image = GetImage(
-					TextHelper.GetText(Program.FNAMELIST_SEC[2], "dppInst"));
+					TextHelper.GetText(Program.FNAMELIST_SEC[(int)Program.FNAMELIST_SECINDEX.IMAGE], "dppInst"));
 			}
 			else
 			{
@@ -498,12 +498,12 @@ namespace OpenSTAGELauncher
 					btnDriver.Image.Dispose();
 				}
 				btnDriver.Image = GetImage(
-					TextHelper.GetText(Program.FNAMELIST_SEC[2], "dppUninst"));
+					TextHelper.GetText(Program.FNAMELIST_SEC[(int)Program.FNAMELIST_SECINDEX.IMAGE], "dppUninst"));
 			}
 
 			if (restart)
 			{
-				labelAlart.Text = TextHelper.GetText(Program.SECTIONS[1], "restart");
+				labelAlart.Text = TextHelper.GetText(Program.SECTIONS[(int)Program.SECTIONINDEX.INFORMATION], "restart");
 			}
 			else
 			{
@@ -588,8 +588,8 @@ namespace OpenSTAGELauncher
 		{
 			if (this.restart)
 			{
-				MessageBox.Show(TextHelper.GetText(Program.SECTIONS[1], "restartmsg"),
-					TextHelper.GetText(Program.SECTIONS[0], "msgtitle"),
+				MessageBox.Show(TextHelper.GetText(Program.SECTIONS[(int)Program.SECTIONINDEX.INFORMATION], "restartmsg"),
+					TextHelper.GetText(Program.SECTIONS[(int)Program.SECTIONINDEX.APPLICATION], "msgtitle"),
 					MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 
@@ -623,7 +623,7 @@ namespace OpenSTAGELauncher
 			if (uninstallString.Length == 0)
 			{
 				if (DialogResult.Cancel == this.ShowLicenseAgreement(
-					TextHelper.GetText(Program.FNAMELIST_SEC[1], "dppLicense")))
+					TextHelper.GetText(Program.FNAMELIST_SEC[(int)Program.FNAMELIST_SECINDEX.LICENSE], "dppLicense")))
 				{
 					// Nothing has started yet; the refresh only restores button states from the
 					// registry.
@@ -654,7 +654,7 @@ namespace OpenSTAGELauncher
 			if (uninstallString.Length == 0)
 			{
 				if (DialogResult.Cancel == this.ShowLicenseAgreement(
-					TextHelper.GetText(Program.FNAMELIST_SEC[1], "iwbLicense")))
+					TextHelper.GetText(Program.FNAMELIST_SEC[(int)Program.FNAMELIST_SECINDEX.LICENSE], "iwbLicense")))
 				{
 					this.pictureLoading.Visible = false;
 					this.refleshButton();
@@ -751,7 +751,7 @@ namespace OpenSTAGELauncher
 			if (e.Error != null)
 			{
 				MessageBox.Show(e.Error.Message,
-					TextHelper.GetText(Program.SECTIONS[0], "msgtitle"),
+					TextHelper.GetText(Program.SECTIONS[(int)Program.SECTIONINDEX.APPLICATION], "msgtitle"),
 					MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			else
@@ -775,8 +775,8 @@ namespace OpenSTAGELauncher
 			// such as the title bar or Alt+F4, show it here.
 			if (!exitbtn && this.restart)
 			{
-				MessageBox.Show(TextHelper.GetText(Program.SECTIONS[1], "restartmsg"),
-					TextHelper.GetText(Program.SECTIONS[0], "msgtitle"),
+				MessageBox.Show(TextHelper.GetText(Program.SECTIONS[(int)Program.SECTIONINDEX.INFORMATION], "restartmsg"),
+					TextHelper.GetText(Program.SECTIONS[(int)Program.SECTIONINDEX.APPLICATION], "msgtitle"),
 					MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 		}

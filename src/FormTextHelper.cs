@@ -24,10 +24,9 @@ namespace OpenSTAGELauncher
         {
             // A missing file leaves the dictionary empty, so every lookup falls back to its
             // default.
-            string iniFile = iniFilePath;
 
             //指定した初期化ファイルがない場合はスルー
-            if (!File.Exists(iniFile))
+            if (!File.Exists(iniFilePath))
             {
                 return;
             }
@@ -36,7 +35,7 @@ namespace OpenSTAGELauncher
             foreach (string section in SECTIONS)
             {
                 //オブジェクトの作成
-                using (StreamReader sr = new StreamReader(iniFile, Encoding.UTF8))
+                using (StreamReader sr = new StreamReader(iniFilePath, Encoding.UTF8))
                 {
                     //変数
                     string buf = "";

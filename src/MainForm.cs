@@ -300,11 +300,9 @@ namespace OpenSTAGELauncher
 		#region User32.dll 呼び出し
 		private void ThisActive()
 		{
-			int ForeThreadId;
-
 			// A zero pointer asks only for the thread id of the foreground window, not its process
 			// id.
-			ForeThreadId = MainForm.User32.GetWindowThreadProcessId(MainForm.User32.GetForegroundWindow(), IntPtr.Zero);
+			int ForeThreadId = MainForm.User32.GetWindowThreadProcessId(MainForm.User32.GetForegroundWindow(), IntPtr.Zero);
 			int MyThreadId = MainForm.User32.GetCurrentThreadId();
 			const bool AttachFlag = true;
 			// Attaching to the foreground thread's input queue lets this thread take the
@@ -336,21 +334,16 @@ namespace OpenSTAGELauncher
 				return null;
 			}
 
-			string resDir;
-			resDir = Path.Combine(Application.StartupPath, "settings\\res");
+			string resDir = Path.Combine(Application.StartupPath, "settings\\res");
 
-			string path;
-			path = Path.Combine(resDir, imageName);
+			string path = Path.Combine(resDir, imageName);
 			if(!File.Exists(path))
 			{
 				return null;
 			}
-			Bitmap bitmap;
 			// The Bitmap keeps the file open until it is disposed. This is why callers dispose the
 			// old button image before assigning a new one.
-			bitmap = new Bitmap(path);
-
-			return bitmap;
+			return new Bitmap(path);
 		}
 		#endregion
 
@@ -603,9 +596,8 @@ namespace OpenSTAGELauncher
 		#region ライセンス確認ダイアログ表示
 		private DialogResult ShowLicenseAgreement(string licenseFile)
 		{
-			string path;
 			// NOTE : res ディレクトリから読み込む
-			path = Path.Combine(Application.StartupPath, "settings\\res");
+			string path = Path.Combine(Application.StartupPath, "settings\\res");
 			path = Path.Combine(path, licenseFile);
 
 			using (LicenseAgreeForm dlg = new LicenseAgreeForm())
@@ -715,10 +707,7 @@ namespace OpenSTAGELauncher
 		/// </summary>
 		private void bgInstallWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
-			DOWORK work;
-			work = (DOWORK)e.Argument;
-
-			switch (work)
+			switch ((DOWORK)e.Argument)
 			{
 				case DOWORK.DSPD_Install:
 					DSPDSetup.Install(Application.StartupPath);

@@ -31,10 +31,9 @@ namespace OpenSTAGELauncher
         {
             // Sections are read one full pass each, so the file is reopened once per entry in
             // SECTIONS.
-            string iniFile = iniFilePath;
 
             // 指定した初期化ファイルがない場合はスルー
-            if (!File.Exists(iniFile))
+            if (!File.Exists(iniFilePath))
             {
                 return;
             }
@@ -43,7 +42,7 @@ namespace OpenSTAGELauncher
             foreach (string section in SECTIONS)
             {
                 // オブジェクトの作成
-                using (StreamReader sr = new StreamReader(iniFile, Encoding.UTF8))
+                using (StreamReader sr = new StreamReader(iniFilePath, Encoding.UTF8))
                 {
                     // 変数
                     string buf = "";

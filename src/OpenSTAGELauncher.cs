@@ -36,7 +36,7 @@ namespace OpenSTAGELauncher
         /// </summary>
         internal static void Uninstall()
         {
-            //コードの取り方は変とは思いますが、現在のレジストリで確認する方法が一番正しいと思ったので、こうなѳました・・。
+            //コードの取り方は変とは思いますが、現在のレジストリで確認する方法が一番正しいと思ったので、こうなりました・・。
             UninstallBase("{52560F85-2B82-4345-94EE-4F780174F4DE}");
         }
     }
@@ -70,7 +70,7 @@ namespace OpenSTAGELauncher
         /// </summary>
         internal static void Uninstall()
         {
-            //コードの取り方は変とは思いますが、現在のレジストリで確認する方法が一番正しいと思ったので、こうなѳました・・。
+            //コードの取り方は変とは思いますが、現在のレジストリで確認する方法が一番正しいと思ったので、こうなりました・・。
             UninstallBase("{C6511802-E67A-46EA-A480-04F002E0E16A}");
         }
     }

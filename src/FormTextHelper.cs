@@ -54,14 +54,14 @@ namespace OpenSTAGELauncher
                         // [～～～～] というものが出てきたらその行から次の[～～～～]までを取り出す
                         if (Regex.IsMatch(line, @"^(\[.*\])$", RegexOptions.IgnoreCase))
                         {
-                            // A line with no "=" gives the whole line as both key and value,
-                            // because Regex.Replace returns input that does not match unchanged.
                             buf = Regex.Replace(line, @"^(\[)(.*)(\])$", "$2");
                         }
                         //セクションエリアと合致した場合
                         else if (buf == section)
                         {
                             //項目名
+                            // A line with no "=" gives the whole line as both key and value,
+                            // because Regex.Replace returns input that does not match unchanged.
                             string key = Regex.Replace(line, @"^(.+?)(=)(.*)$", "$1",
                                                                 RegexOptions.IgnoreCase);
 

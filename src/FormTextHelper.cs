@@ -24,7 +24,6 @@ namespace OpenSTAGELauncher
         {
             // A missing file leaves the dictionary empty, so every lookup falls back to its
             // default.
-
             //指定した初期化ファイルがない場合はスルー
             if (!File.Exists(iniFilePath))
             {

@@ -29,9 +29,6 @@ namespace OpenSTAGELauncher
         /// <param name="SECTIONS">対象セクション</param>
         public static void ReadIniFile(string iniFilePath, string[] SECTIONS)
         {
-            // Sections are read one full pass each, so the file is reopened once per entry in
-            // SECTIONS.
-
             // 指定した初期化ファイルがない場合はスルー
             if (!File.Exists(iniFilePath))
             {
@@ -39,6 +36,8 @@ namespace OpenSTAGELauncher
             }
 
             // 1つ1つのセクションの内容を取得する
+            // Sections are read one full pass each, so the file is reopened once per entry in
+            // SECTIONS.
             foreach (string section in SECTIONS)
             {
                 // オブジェクトの作成
